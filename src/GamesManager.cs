@@ -1,7 +1,7 @@
 using UnityEngine;
 using JalreTo;
 
-public class GamesManager : ArtikFlowArcadeGame
+public class GamesManager : TorroDorArcadeGame
 {
 
     // If you need a singleton: minimize use of this!
@@ -96,12 +96,35 @@ public class GamesManager : ArtikFlowArcadeGame
         currentGameIndex = (currentGameIndex + 1) % gameModes.Length;
         eventSetCurrentGamemode.Invoke(currentGameIndex);
         gameModes[currentGameIndex].gameObject.transform.parent.gameObject.SetActive(true);
+        setInstances();
         Invoke("show", 0.5f);
+    }
+
+    /// <summary>
+    /// Awake sets the mode's and its player's instances only once, so they are set again each time
+    /// a mode is shown.
+    /// </summary>
+    void setInstances()
+    {
+        GameMode.instance = gameModes[currentGameIndex];
+        Player.instance = gameModes[currentGameIndex].transform.parent.GetComponentInChildren<Player>();
+    }
+
+    /// <summary>
+    /// Goes to the arcade's current mode: the mode left clears itself, and the new one is shown.
+    /// </summary>
+    public override void OnChanged()
+    {
+        gameModes[currentGameIndex].OnChanged();
+        gameModes[currentGameIndex].gameObject.transform.parent.gameObject.SetActive(false);
+        currentGameIndex = TorroDorArcade.instance.getCurrentGameMode();
+        gameModes[currentGameIndex].gameObject.transform.parent.gameObject.SetActive(true);
+        setInstances();
     }
     void show()
     {
         // Reset waits until the new mode's parent has been active for half a second.
-        gameModes[currentGameIndex].reset(ArtikFlowArcade.instance.getCurrentCharacter());
+        gameModes[currentGameIndex].reset(TorroDorArcade.instance.getCurrentCharacter());
         background.PlayReverse();
     }
 

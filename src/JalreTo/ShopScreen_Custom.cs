@@ -214,7 +214,7 @@ namespace JalreTo
 
             selectCharacter(selectedChar);
 
-            Audio.instance.playName("button");
+            SoundManager.PlayByName("button");
         }
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class Tutorial : MonoBehaviour {
+public class ShapeShooterTutorial : MonoBehaviour {
 
 	public Animator matchColor;
     public Animator nextColor;
@@ -10,7 +10,7 @@ public class Tutorial : MonoBehaviour {
 
     private UILabel matchColorText;
     
-	public static Tutorial instance;
+	public static ShapeShooterTutorial instance;
 
     [System.NonSerialized]
 	public bool showTutos;
