@@ -16,7 +16,7 @@ public static class Program
     public static void Main()
     {
         Scene scene = Scene.Build();
-        Host.Frame(1 / 60f);
+        Run(scene, new[] { "wait", "0.1" });
         Console.WriteLine(Status());
         string line;
         while (!Application.quit && (line = Console.ReadLine()) != null)
@@ -98,8 +98,12 @@ public static class Program
             scene.arcade.gameplayScreen, LoadingScreen.instance }.Where(c => c.gameObject.activeInHierarchy).Select(c => c.name)));
         Popup popup = PopupManager.instance.getCurrentPopup();
         Console.WriteLine("pop-up: " + (popup != null ? popup.name : "none"));
-        foreach (UILabel l in Object.FindObjectsOfType<UILabel>()) Console.WriteLine("  " + l.name + ": " + l.text);
+        foreach (UILabel l in Object.FindObjectsOfType<UILabel>())
+            Console.WriteLine("  " + l.name + ": " + l.text + (l.GetComponent<Animator>()?.triggers.LastOrDefault() == "Out" ? " (going out)" : ""));
         foreach (UISprite s in Object.FindObjectsOfType<UISprite>().Where(s => s.spriteName != null)) Console.WriteLine("  " + s.name + " sprite " + s.spriteName);
+        foreach (UITexture t in Object.FindObjectsOfType<UITexture>().Where(t => t.mainTexture != null)) Console.WriteLine("  " + t.name + " " + t.mainTexture.name + " " + t.width + "x" + t.height);
+        Console.WriteLine("buttons: " + string.Join(", ", Object.FindObjectsOfType<UIButton>().Select(b => b.name)));
+        Console.WriteLine("water z: " + string.Join(" ", scene.water.vertices.Select(v => v.z.ToString("F2", CultureInfo.InvariantCulture))));
         Console.WriteLine("camera: " + (scene.camera.orthographic ? "orthographic " + scene.camera.orthographicSize : "perspective")
             + ", shadows " + scene.light.shadows + " " + scene.light.shadowResolution + ", time scale " + Time.timeScale);
         Console.WriteLine("skin: " + string.Join(", ", Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("Skin_")).Select(t => t.name))

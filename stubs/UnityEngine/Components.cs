@@ -119,7 +119,7 @@ namespace UnityEngine
     {
         public static bool quit;
         public static string persistentDataPath = System.IO.Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "unity3d", "JalreTo", "ColorShooter");
+            Environment.GetFolderPath(Environment.SpecialFolder.UserProfile, Environment.SpecialFolderOption.DoNotVerify), ".config", "unity3d", "JalreTo", "ColorShooter");
         public static void Quit() => quit = true;
     }
 
