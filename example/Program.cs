@@ -100,12 +100,16 @@ public static class Program
         Console.WriteLine("pop-up: " + (popup != null ? popup.name : "none"));
         foreach (UILabel l in Object.FindObjectsOfType<UILabel>())
             Console.WriteLine("  " + l.name + ": " + l.text + (l.GetComponent<Animator>()?.triggers.LastOrDefault() == "Out" ? " (going out)" : ""));
-        foreach (UISprite s in Object.FindObjectsOfType<UISprite>().Where(s => s.spriteName != null)) Console.WriteLine("  " + s.name + " sprite " + s.spriteName);
+        foreach (UISprite s in Object.FindObjectsOfType<UISprite>().Where(s => s.spriteName != null && s.name != "Background")) Console.WriteLine("  " + s.name + " sprite " + s.spriteName);
+        Tutorial_Manager_Crystal tuto = Tutorial_Manager_Crystal.instance;
+        Console.WriteLine("tutorial: " + tuto.tutoState + ", hand " + (tuto.handPos.activeSelf ? "at " + tuto.handPos.transform.localPosition : "hidden")
+            + ", depths " + string.Join(" ", Object.FindObjectsOfType<UIWidget>().Where(w => w.depth != 0).Select(w => w.name + "=" + w.depth)));
+        foreach (ShopItem_Custom i in Object.FindObjectsOfType<ShopItem_Custom>()) Console.WriteLine("  item " + i.name + " " + i.state + " tier " + i.tier);
         foreach (UITexture t in Object.FindObjectsOfType<UITexture>().Where(t => t.mainTexture != null)) Console.WriteLine("  " + t.name + " " + t.mainTexture.name + " " + t.width + "x" + t.height);
         Console.WriteLine("buttons: " + string.Join(", ", Object.FindObjectsOfType<UIButton>().Select(b => b.name)));
         Console.WriteLine("water z: " + string.Join(" ", scene.water.vertices.Select(v => v.z.ToString("F2", CultureInfo.InvariantCulture))));
         Console.WriteLine("camera: " + (scene.camera.orthographic ? "orthographic " + scene.camera.orthographicSize : "perspective")
-            + ", shadows " + scene.light.shadows + " " + scene.light.shadowResolution + ", time scale " + Time.timeScale);
+            + ", shadows " + scene.light.shadows + " " + scene.light.shadowResolution + (scene.light.transform.parent.GetComponent<FPSChecker>().enabled ? ", checker on" : ", checker off") + ", time scale " + Time.timeScale);
         Console.WriteLine("skin: " + string.Join(", ", Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("Skin_")).Select(t => t.name))
             + ", sky " + SkinManager.instance.spriteRenderer.sprite);
         if (GameMode.instance == null) return;

@@ -195,7 +195,7 @@ public class Scene
         GameObject select = Obj("ModeSelect", modes.transform);
         Add<UIWidget>(select);
         TweenWidth width = Add<TweenWidth>(select);
-        width.from = 480; width.to = 120; width.duration = 0.3f; width.enabled = false;
+        width.from = 480; width.to = 120; width.duration = 0.3f;
         ModeSelectAnimation anim = Add<ModeSelectAnimation>(select);
         anim.panel = Add<UIPanel>("ModePanel", select.transform);
         anim.modeButton = modeButton;

@@ -26,7 +26,7 @@ public class TutorialSprite
 	public void SetWidgets()
 	{
 
-		widgets = sprite.GetComponentsInChildren<UIWidget>();
+		widgets = sprite.GetComponentsInChildren<UIWidget>(true);
 
 		widgetNormalDepths = new int[widgets.Length];
 
