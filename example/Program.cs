@@ -114,24 +114,11 @@ public static class Program
             + ", sky " + SkinManager.instance.spriteRenderer.sprite);
         if (GameMode.instance == null) return;
         Console.WriteLine("game: " + GameMode.instance.GetType().Name + (GameMode.instance.isPlaying ? " playing" : " waiting"));
-        Renderer cone = null, next = null;
-        Vector3 origin = Vector3.zero, dir = Vector3.zero;
-        switch (Player.instance)
-        {
-            case PlayerClasic p: cone = p.cone; next = p.cilinder; origin = p.transform.position; break;
-            case FpsPlayer p: cone = p.cone; next = p.crystal; origin = p.transform.position; break;
-            case InvadersPlayer p: cone = p.cone; next = p.crystal; origin = p.cone.transform.position; break;
-        }
-        if (cone != null) dir = cone.transform.forward;
-        if (Player.instance is PlayerRing)
-        {
-            cone = ShootersController.instance.arrow.GetComponent<Renderer>();
-            origin = cone.transform.position; dir = cone.transform.forward;
-        }
-        Console.WriteLine("colour: " + Name(cone.sharedMaterial) + ", next: " + Name(next?.sharedMaterial));
-        RaycastHit hit;
-        bool aims = Physics.Raycast(new Ray(origin, dir), out hit);
-        Console.WriteLine("aims at: " + (aims ? hit.transform.name + " " + Name(Colour(hit.transform)) + (hit.collider.isTrigger ? " gem" : "") : "nothing"));
+        Renderer next = Player.instance is PlayerClasic c ? c.cilinder : Player.instance is FpsPlayer f ? f.crystal
+            : Player.instance is InvadersPlayer d ? d.crystal : null;
+        Transform target = Aim(out Material colour, out bool gem);
+        Console.WriteLine("colour: " + Name(colour) + ", next: " + Name(next?.sharedMaterial));
+        Console.WriteLine("aims at: " + (target != null ? target.name + " " + Name(Colour(target)) + (gem ? " gem" : "") : "nothing"));
         foreach (NewShape s in Object.FindObjectsOfType<NewShape>())
             Console.WriteLine("  target " + s.name + " at " + s.transform.position + " size " + s.transform.localScale.x.ToString("F2", CultureInfo.InvariantCulture)
                 + ": " + string.Join(" ", s.getColors().Select(Name)));
@@ -141,5 +128,23 @@ public static class Program
             Console.WriteLine("  ring turn " + ring.rotationCounter + ": " + string.Join(" ", ring.parts.Where(p => p.activeSelf).Select(p => p.name + " " + Name(p.GetComponent<Renderer>().sharedMaterial))));
     }
 
-    static Material Colour(Transform t) => (t.GetComponent<Renderer>() ?? t.GetChild(0).GetComponent<Renderer>()).sharedMaterial;
+    /// <summary>What the current player's shot would hit now, and the colour it fires.</summary>
+    public static Transform Aim(out Material colour, out bool gem)
+    {
+        Renderer cone = null;
+        Vector3 origin = Vector3.zero;
+        switch (Player.instance)
+        {
+            case PlayerClasic p: cone = p.cone; origin = p.transform.position; break;
+            case FpsPlayer p: cone = p.cone; origin = p.transform.position; break;
+            case InvadersPlayer p: cone = p.cone; origin = p.cone.transform.position; break;
+            default: cone = ShootersController.instance.arrow.GetComponent<Renderer>(); origin = cone.transform.position; break;
+        }
+        colour = cone.sharedMaterial;
+        bool aims = Physics.Raycast(new Ray(origin, cone.transform.forward), out RaycastHit hit);
+        gem = aims && hit.collider.isTrigger;
+        return aims ? hit.transform : null;
+    }
+
+    public static Material Colour(Transform t) => (t.GetComponent<Renderer>() ?? t.GetChild(0).GetComponent<Renderer>()).sharedMaterial;
 }

@@ -186,8 +186,11 @@ public class Scene
         startScreen.gameModes_Animator = Add<Animator>(modes);
         GameObject mainMode = Obj("MainModeButton", modes.transform);
         MainMode_Button modeButton = Add<MainMode_Button>(mainMode);
+        // The button's scene defaults are Classic's, as its mode starts there.
         modeButton.modeLabel = Add<UILabel>("ModeLabel", mainMode.transform);
+        modeButton.modeLabel.text = "Classic";
         modeButton.modeSprite = Add<UISprite>("ModeSprite", mainMode.transform);
+        modeButton.modeSprite.spriteName = "CrystalButtonBlue";
         modeButton.modeBackSprite = Add<UISprite>("ModeBack", mainMode.transform);
         modeButton.colors = new[] { new Color(0, .4f, 1), new Color(1, .2f, .2f), new Color(.2f, .8f, .2f), new Color(.6f, .2f, 1) };
         Add<Animator>(modeButton.modeSprite.gameObject);
@@ -195,7 +198,7 @@ public class Scene
         GameObject select = Obj("ModeSelect", modes.transform);
         Add<UIWidget>(select);
         TweenWidth width = Add<TweenWidth>(select);
-        width.from = 480; width.to = 120; width.duration = 0.3f;
+        width.from = 480; width.to = 120; width.duration = 0.3f; width.enabled = false;
         ModeSelectAnimation anim = Add<ModeSelectAnimation>(select);
         anim.panel = Add<UIPanel>("ModePanel", select.transform);
         anim.modeButton = modeButton;
@@ -301,6 +304,7 @@ public class Scene
 
         NewShapeManager shapes = Add<NewShapeManager>("NewShapeManager", mode.transform);
         shapes.colors = colors;
+        shapes.sizeAddPerSpawn = 0.25f;
         shapes.breakSounds = Clips("Break", 12);
         // Walls in a ring around the player at the ray's height: 4, 3, 5 and 6 sides; the
         // triangle's first wall is a gem (a trigger collider).
