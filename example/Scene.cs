@@ -78,7 +78,7 @@ public class Scene
     {
         prefabs = Obj("Prefabs").transform;
         roots.Remove(prefabs.gameObject);
-        colors = new[] { Mat("Red", 1, 0, 0), Mat("Blue", 0, 0, 1), Mat("Green", 0, 1, 0), Mat("Yellow", 1, 1, 0), Mat("Purple", .6f, 0, 1), Mat("Orange", 1, .5f, 0) };
+        colors = new[] { Mat("Red", 1, 0, 0), Mat("Blue", 0, 0, 1), Mat("Green", 0, 1, 0), Mat("Yellow", 1, 1, 0), Mat("Purple", .6f, 0, 1), Mat("Orange", 1, .5f, 0), Mat("Cyan", 0, 1, 1) };
 
         // Arcade: flow, save, characters, daily reward.
         GameObject arcadeGo = Obj("Arcade");
