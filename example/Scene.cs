@@ -143,7 +143,6 @@ public class Scene
         return c;
     }
 
-    GameObject tutorialBackground, hand;
 
     void BuildTutorialManager()
     {
