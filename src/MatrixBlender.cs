@@ -7,7 +7,6 @@ using UnityEngine;
 public class MatrixBlender : MonoBehaviour {
 
     Camera cam;
-    Coroutine blend;
     public float near = 0.3f, far = 1000f;
 
     void Awake()
