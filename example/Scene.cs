@@ -365,6 +365,7 @@ public class Scene
             new InvaderThreshold { start = 5, end = 20, minToSpawn = 2, maxToSpawn = 4 } };
         // Slots are 4 apart: the shape's box fills its slot, at the cone's ray height.
         shapes.shapePrefab = Target("Invader", 4);
+        shapes.shapePrefab.AddComponent<InvadersShape>();
 
         GameObject playerGo = Obj("InvadersPlayer", mode.transform);
         InvadersPlayer player = Add<InvadersPlayer>(playerGo);
@@ -397,7 +398,6 @@ public class Scene
         GameObject target = Obj(name, prefabs);
         Block("Mesh", target.transform, colors[0]);
         Add<BoxCollider>(target).size = new Vector3(size, 2, 2);
-        if (name == "Invader") Add<InvadersShape>(target);
         return target;
     }
 

@@ -83,7 +83,6 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public Color startColor = Color.white;
-        public int emitted;
 
         public struct MainModule
         {
@@ -103,7 +102,6 @@ namespace UnityEngine
 
         public void Emit(int count)
         {
-            emitted += count;
             Console.WriteLine("[fx] " + name + " x" + count + " at " + transform.position);
         }
 
