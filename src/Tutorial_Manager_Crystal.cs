@@ -121,6 +121,8 @@ public class Tutorial_Manager_Crystal: MonoBehaviour{
             // Later state changes no longer reach this handler, but this call still runs the reset
             // below.
             eventOnTutorialStateChange.RemoveAllListeners();
+            // Saved here too: a player with a bomb reaches FINISH without passing SCLAIM.
+            ES2.Save(1, "save.veltenix?tag=rouletteTutorial");
         }
         else
         {

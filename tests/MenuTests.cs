@@ -112,10 +112,18 @@ public class MenuTests : Play
         Assert.Equal(RouletteButton.State.WAITING, GameObject.Find("RouletteButton").GetComponent<RouletteButton>().state);
     }
 
-    [Fact]
-    public void StartScreenTutorialWalksItsStepsAndKeepsItsProgress()
+    void LoseFirstRound()
     {
-        Start("gamesPlayed=1");
+        PlayRound();
+        Shoot(false);
+        Wait(1.1f);
+    }
+
+    [Fact]
+    public void StartScreenTutorialWalksItsStepsOnTapsAndKeepsItsProgress()
+    {
+        Start("tuto0=1", "ShapeShooterTuto=1");
+        LoseFirstRound();
         Tutorial_Manager_Crystal tuto = Tutorial_Manager_Crystal.instance;
         Assert.Equal(Tutorial_Manager_Crystal.TutorialState.RICON, tuto.tutoState);
         Assert.True(tuto.handPos.activeSelf);
@@ -124,17 +132,19 @@ public class MenuTests : Play
         Click("RouletteButton");
         Assert.Equal(Tutorial_Manager_Crystal.TutorialState.RSPIN, tuto.tutoState);
         Assert.Equal(tuto.handPositions[2], tuto.handPos.transform.localPosition);
-        Click("TutorialManager NextStep");
+        Click("ClaimButton");
+        Assert.Equal(Tutorial_Manager_Crystal.TutorialState.RCLOSE, tuto.tutoState);
         Assert.Equal(0, ES2.Load<int>("save.veltenix?tag=rouletteTutorial"));
-        Click("TutorialManager NextStep");
-        Click("TutorialManager NextStep");
+        Click("Popup_Reward hide");
         Assert.Equal(Tutorial_Manager_Crystal.TutorialState.SICON, tuto.tutoState);
         Wait(0.5f);
         Assert.Equal(20, GameObject.Find("PowerUpIcon").GetComponent<UIWidget>().depth);
         Click("PowerUpIcon");
         Click("PowerUpIcon");
         Assert.Equal(Tutorial_Manager_Crystal.TutorialState.SSHOP, tuto.tutoState);
-        Click("TutorialManager NextStep");
+        Click("PopUp_PUOffer hide");
+        Assert.Equal(Tutorial_Manager_Crystal.TutorialState.FINISH, tuto.tutoState);
+        Assert.False(tuto.handPos.activeSelf || tuto.background.gameObject.activeSelf);
         Assert.True(tuto.IsTutorialFinished());
 
         Host.Unload();
@@ -144,15 +154,32 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void PlayerWithABombSkipsTheShopSteps()
+    public void TutorialRouletteTapGoesThroughTheDailyWaitButOtherTapsWait()
+    {
+        Start("tuto0=1", "ShapeShooterTuto=1");
+        Click("DailyButton");
+        Click("ClaimButton");
+        Click("Popup_Reward hide");
+        LoseFirstRound();
+        Click("RouletteButton");
+        Assert.Equal(Tutorial_Manager_Crystal.TutorialState.RSPIN, Tutorial_Manager_Crystal.instance.tutoState);
+        Assert.IsType<Popup_Daily>(PopupManager.instance.getCurrentPopup());
+        Click("ClaimButton");
+        Click("Popup_Reward hide");
+        Click("DailyButton");
+        Assert.Null(PopupManager.instance.getCurrentPopup());
+    }
+
+    [Fact]
+    public void PlayerWithABombSkipsTheShopStepsAndFinishes()
     {
         Start("gamesPlayed=1", "powerup.bomb=1");
         Click("RouletteButton");
-        Click("TutorialManager NextStep");
-        Click("TutorialManager NextStep");
-        Click("TutorialManager NextStep");
+        Click("ClaimButton");
+        Click("Popup_Reward hide");
         Assert.Equal(Tutorial_Manager_Crystal.TutorialState.FINISH, Tutorial_Manager_Crystal.instance.tutoState);
         Assert.False(Tutorial_Manager_Crystal.instance.handPos.activeSelf);
+        Assert.True(Tutorial_Manager_Crystal.instance.IsTutorialFinished());
     }
 
     [Fact]

@@ -37,6 +37,8 @@ namespace JalreTo
 			{
 				setNextTutorialStep = false;
 				Tutorial_Manager_Crystal.instance.NextStep();
+				// SSHOP: the tutorial's shop is the power-up offer; its close ends the shop steps.
+				PopupManager.instance.showPopup<PopUp_PUOffer_Custom>();
 			}
 		}
 	}

@@ -120,6 +120,16 @@ namespace JalreTo
 			{
 				powerupsManager.OnShow();
 			}
+
+			// In the tutorial, the reward's close ends the roulette steps (RCLOSE), and the offer's
+			// close ends the shop steps (SSHOP, then SCLAIM, which saves the tutorial finished).
+			Tutorial_Manager_Crystal tuto = Tutorial_Manager_Crystal.instance;
+			if (popup is Popup_Reward_Custom && tuto.tutoState == Tutorial_Manager_Crystal.TutorialState.RCLOSE) tuto.NextStep();
+			if (popup is PopUp_PUOffer_Custom && tuto.tutoState == Tutorial_Manager_Crystal.TutorialState.SSHOP)
+			{
+				tuto.NextStep();
+				tuto.NextStep();
+			}
 		}
 
 		private void OnTutorialStep(Tutorial_Manager_Crystal.TutorialState newState)
@@ -155,8 +165,8 @@ namespace JalreTo
 		public void onDaily()
 		{
 			// While the daily wheel is not replaced by the roulette, taps are ignored until the
-			// reward countdown reaches zero.
-			if (!TorroDorArcade.instance.configuration.replaceDailyWithRoulette && DailyButton.getSecondsUntilReward() > 0) return;
+			// reward countdown reaches zero, except the tutorial's tap at RICON.
+			if (!setNextTutorialStep && !TorroDorArcade.instance.configuration.replaceDailyWithRoulette && DailyButton.getSecondsUntilReward() > 0) return;
 
 			// The flag is cleared first, so the tutorial advances only once.
 			if (setNextTutorialStep)
