@@ -107,6 +107,7 @@ public static class Program
         foreach (ShopItem_Custom i in Object.FindObjectsOfType<ShopItem_Custom>()) Console.WriteLine("  item " + i.name + " " + i.state + " tier " + i.tier);
         foreach (UITexture t in Object.FindObjectsOfType<UITexture>().Where(t => t.mainTexture != null)) Console.WriteLine("  " + t.name + " " + t.mainTexture.name + " " + t.width + "x" + t.height);
         Console.WriteLine("buttons: " + string.Join(", ", Object.FindObjectsOfType<UIButton>().Select(b => b.name)));
+        foreach (ModeSelectAnimation m in Object.FindObjectsOfType<ModeSelectAnimation>()) Console.WriteLine("mode panel: " + (m.isOpen ? "open" : "closed"));
         Console.WriteLine("water z: " + string.Join(" ", scene.water.vertices.Select(v => v.z.ToString("F2", CultureInfo.InvariantCulture))));
         Console.WriteLine("camera: " + (scene.camera.orthographic ? "orthographic " + scene.camera.orthographicSize : "perspective")
             + ", shadows " + scene.light.shadows + " " + scene.light.shadowResolution + (scene.light.transform.parent.GetComponent<FPSChecker>().enabled ? ", checker on" : ", checker off") + ", time scale " + Time.timeScale);

@@ -32,13 +32,13 @@ public class ModeSelectAnimation : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The menu opens only after the tutorial is finished. Otherwise it closes and the button shows
-	/// the current mode without animating.
+	/// The menu opens only after the tutorial is finished. Otherwise it closes. Either way the button
+	/// shows the current mode without animating.
 	/// </summary>
 	void OnEnable(){	
 		if (modeButton.openMenu && Tutorial_Manager_Crystal.instance.IsTutorialFinished()) {
 			SetToOpen();
-			
+			modeButton.SetToModeSelected(false);
 		}else {
 			SetToClose();
 			modeButton.SetToModeSelected(false);

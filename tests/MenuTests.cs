@@ -45,6 +45,19 @@ public class MenuTests : Play
     }
 
     [Fact]
+    public void ThePanelThatOpensByItselfShowsTheCurrentModeWhichThenPlays()
+    {
+        ES2.Save(1, "save.veltenix?tag=rouletteTutorial");
+        Start("gameMode=2", "tuto2=1");
+        Assert.True(GameObject.Find("ModeSelect").GetComponent<ModeSelectAnimation>().isOpen);
+        Assert.Equal(("Sniper", "CrystalButtonGreen"), (Text("ModeLabel"), GameObject.Find("ModeSprite").GetComponent<UISprite>().spriteName));
+        Click("MainModeButton");
+        Assert.Equal(2, Arcade.getCurrentGameMode());
+        Assert.IsType<FpsGameManager>(GameMode.instance);
+        Assert.True(GameMode.instance.isPlaying);
+    }
+
+    [Fact]
     public void ShopListsEveryCharacterAndSelectsOwnedOnesOnly()
     {
         Start("bestScore=60");
