@@ -125,7 +125,7 @@ public class MenuTests : Play
         Assert.Equal(RouletteButton.State.WAITING, GameObject.Find("RouletteButton").GetComponent<RouletteButton>().state);
     }
 
-    void LoseFirstRound()
+    void LoseRound()
     {
         PlayRound();
         Shoot(false);
@@ -136,7 +136,7 @@ public class MenuTests : Play
     public void StartScreenTutorialWalksItsStepsOnTapsAndKeepsItsProgress()
     {
         Start("tuto0=1", "ShapeShooterTuto=1");
-        LoseFirstRound();
+        LoseRound();
         Tutorial_Manager_Crystal tuto = Tutorial_Manager_Crystal.instance;
         Assert.Equal(Tutorial_Manager_Crystal.TutorialState.RICON, tuto.tutoState);
         Assert.True(tuto.handPos.activeSelf);
@@ -173,7 +173,7 @@ public class MenuTests : Play
         Click("DailyButton");
         Click("ClaimButton");
         Click("Popup_Reward hide");
-        LoseFirstRound();
+        LoseRound();
         Click("RouletteButton");
         Assert.Equal(Tutorial_Manager_Crystal.TutorialState.RSPIN, Tutorial_Manager_Crystal.instance.tutoState);
         Assert.IsType<Popup_Daily>(PopupManager.instance.getCurrentPopup());
@@ -213,15 +213,11 @@ public class MenuTests : Play
         for (int round = 0; round < 3; round++)
         {
             BriroVex.Ads.instance.rewardedVideoReady = round > 0;
-            PlayRound();
-            Shoot(false);
-            Wait(1.1f);
+            LoseRound();
         }
         Assert.Null(PopupManager.instance.getCurrentPopup());
         BriroVex.Ads.instance.rewardedVideoReady = true;
-        PlayRound();
-        Shoot(false);
-        Wait(1.1f);
+        LoseRound();
         Assert.IsType<PopUp_PUOffer_Custom>(PopupManager.instance.getCurrentPopup());
         Save.addPowerups("slow", 2);
         Click("PopUp_PUOffer hide");
