@@ -47,7 +47,7 @@ public class Tutorial_Manager_Crystal: MonoBehaviour{
             if (!ES2.Exists("save.veltenix?tag=rouletteTutorial"))
                 SetState(TutorialState.RICON);
             else{
-                if (ES2.Load<int>("save.veltenix?tag=rouletteTutorial") == 1)
+                if (ES2.Load<int>("save.veltenix?tag=rouletteTutorial") == 0)
                 {
                     SetState(TutorialState.SICON);
                 }

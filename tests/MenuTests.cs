@@ -184,6 +184,20 @@ public class MenuTests : Play
     }
 
     [Fact]
+    public void TutorialLeftAfterTheRouletteClaimResumesAtThePowerupIcon()
+    {
+        Start("gamesPlayed=1");
+        Click("RouletteButton");
+        Click("ClaimButton");
+        Host.Unload();
+        Start();
+        Assert.Equal(Tutorial_Manager_Crystal.TutorialState.SICON, Tutorial_Manager_Crystal.instance.tutoState);
+        Wait(0.5f);
+        Click("PowerUpIcon");
+        Assert.Equal(Tutorial_Manager_Crystal.TutorialState.SSHOP, Tutorial_Manager_Crystal.instance.tutoState);
+    }
+
+    [Fact]
     public void PlayerWithABombSkipsTheShopStepsAndFinishes()
     {
         Start("gamesPlayed=1", "powerup.bomb=1");
