@@ -148,7 +148,7 @@ public class NewShapeManager : MonoBehaviour {
         if(GameMode.instance != null && !GameMode.instance.testing)
         {
             rotationSpeed += addRotSpeedPerSpawn;
-            actualSpawnDelay -= decreaseDelayOnSpawn;
+            actualSpawnDelay = Mathf.Max(actualSpawnDelay - decreaseDelayOnSpawn, minSpawnDelay);
         }
 
         spawnTimer = actualSpawnDelay;
@@ -243,6 +243,13 @@ public class NewShapeManager : MonoBehaviour {
             DestroyShape(activeShapes[0], false);
         }
 
+        // A shape held by a bomb goes too, or SpawnShape would make it live as the first shape.
+        if(inactiveShape != null)
+        {
+            Destroy(inactiveShape.gameObject);
+            inactiveShape = null;
+        }
+
         rotationSpeed = 0.5f;
         actualSpawnDelay = spawnTimer = spawnDelay;
         spawned = 0;
@@ -261,7 +268,9 @@ public class NewShapeManager : MonoBehaviour {
             DestroyShape(activeShapes[0], false);
         }
 
-        SpawnShape(true);
+        // A shape already held stays held; SpawnShape would make it live.
+        if(inactiveShape == null)
+            SpawnShape(true);
     }
 
     public void DestroyAllShapes()

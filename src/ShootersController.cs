@@ -249,7 +249,7 @@ public class ShootersController : MonoBehaviour
         }
 
         if (instance.shootFrecuency > minimumShootFrecuency)
-            instance.shootFrecuency += shootFrecuencyStep;
+            instance.shootFrecuency = Mathf.Max(instance.shootFrecuency + shootFrecuencyStep, minimumShootFrecuency);
         else
             instance.shootFrecuency = minimumShootFrecuency;
 

@@ -51,9 +51,9 @@ namespace JalreTo
 		// Update is called once per frame
 		void Update()
 		{
-			// Escape quits only when no popup and no interstitial is on screen.
+			// Escape quits and Space plays only when no popup and no interstitial is on screen.
 			if (Input.GetKeyDown(KeyCode.Escape) && PopupManager.instance.getCurrentPopup() == null && !vg_interstitial.showing) Application.Quit();
-			if (Input.GetKeyDown(KeyCode.Space)) onPlay();
+			if (Input.GetKeyDown(KeyCode.Space) && PopupManager.instance.getCurrentPopup() == null && !vg_interstitial.showing) onPlay();
 		}
 
 		private void OnEnable()

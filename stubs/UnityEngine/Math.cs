@@ -160,6 +160,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+        public static float Max(float a, float b) => Math.Max(a, b);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static float PingPong(float t, float length)
         {
