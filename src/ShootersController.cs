@@ -19,8 +19,8 @@ public class ShootersController : MonoBehaviour
     public GameObject arrow, arrowPivot;
 
     /// <summary>
-    /// Seconds between shots. Each shot adds the step: 1, 0.92125, and so on until 0.2125 after ten
-    /// shots, then it is clamped to 0.2625.
+    /// Seconds between shots. Each shot adds the step: 1, 0.92125, and so on until 0.29125 after nine
+    /// shots; the tenth stops at the 0.2625 minimum.
     /// </summary>
     public float shootFrecuency = 1; //Time
     public float minimumShootFrecuency = 0.2625f;
