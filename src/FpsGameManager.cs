@@ -18,7 +18,7 @@ public class FpsGameManager : GameMode {
         base.Awake();
 		instance = this;
 		// The aspect ratio is read once in Awake. For example, 1080x1920 gives 0.5625.
-		aspect = (float)Screen.width/(float)Screen.height;
+		aspect = (float)Screen.width/Screen.height;
 		fps = Matrix4x4.Perspective(fov, aspect, near, far);
 	}
 

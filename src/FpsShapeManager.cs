@@ -68,7 +68,7 @@ public class FpsShapeManager : MonoBehaviour {
 
 	void SpawnShape ()
 	{
-        var ball = Instantiate(shapePrefab, transform.position, Quaternion.identity) as GameObject;
+        var ball = Instantiate(shapePrefab, transform.position, Quaternion.identity);
         Transform s = ball.transform;
         // One index picks both material and mesh, so fichas needs at least as many entries as
         // colors.

@@ -53,7 +53,7 @@ public class GameManager : VeltenixFlowImplementation {
 		if(actualChar != character){
 			actualChar = character;
 			Object.Destroy(actualSkin);
-			actualSkin = Instantiate(((SkinCharacter)character).characterPrefab,Vector3.zero,Quaternion.identity) as GameObject;
+			actualSkin = Instantiate(((SkinCharacter)character).characterPrefab,Vector3.zero,Quaternion.identity);
 
 		}
         

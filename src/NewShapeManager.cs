@@ -122,17 +122,17 @@ public class NewShapeManager : MonoBehaviour {
         // The first shape appears at the origin so it skips the rise. Later ones start at y -2.
         if(spawned == 0)
         {
-            g = (GameObject)Instantiate(shapesPrefab[toSpawn], Vector3.zero, Quaternion.Euler(0, Random.Range(0f, 360f), 0));
+            g = Instantiate(shapesPrefab[toSpawn], Vector3.zero, Quaternion.Euler(0, Random.Range(0f, 360f), 0));
         }
         else
         {
-            g = (GameObject)Instantiate(shapesPrefab[toSpawn], spawnPos, Quaternion.Euler(0, Random.Range(0f, 360f), 0));
+            g = Instantiate(shapesPrefab[toSpawn], spawnPos, Quaternion.Euler(0, Random.Range(0f, 360f), 0));
         }
         
         
        
         g.transform.localScale = new Vector3(startSize, 1, startSize);
-        g.transform.SetParent(((Component)GameMode.instance).transform.parent);
+        g.transform.SetParent(GameMode.instance.transform.parent);
         NewShape newShape = g.GetComponent<NewShape>();
         if(spawned == 0)
         {

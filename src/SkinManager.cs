@@ -23,7 +23,7 @@ public class SkinManager : MonoBehaviour {
             actualChar = character;
             Destroy(actualSkin);
             // The cast throws if the character is not a SkinCharacter.
-            actualSkin = Instantiate(((SkinCharacter)character).characterPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            actualSkin = Instantiate(((SkinCharacter)character).characterPrefab, Vector3.zero, Quaternion.identity);
 
             // Parented next to this manager, not under it.
             actualSkin.transform.SetParent(transform.parent);

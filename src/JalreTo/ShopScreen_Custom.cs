@@ -127,7 +127,7 @@ namespace JalreTo
                 // The name is the zero-padded id, a dot, then the internal name, e.g. id 7 gives
                 // "007.name". onCharSelected parses the part before the dot and getShopItem
                 // matches on it, so all three must keep this format.
-                item.name = "" + string.Format("{0:D3}", character.id) + "." + character.internalName;
+                item.name = string.Format("{0:D3}", character.id) + "." + character.internalName;
                 item.SetInternalName(character.internalName);
 
                 UITexture tex = item.texture;
@@ -137,7 +137,7 @@ namespace JalreTo
                 // with characterHeight 50 gives scalar 2 and a 100x50 texture.
                 float scalar = tex.height / TorroDorArcade.instance.configuration.characterHeight;
                 tex.height = (int)TorroDorArcade.instance.configuration.characterHeight;
-                tex.width = (int)((float)tex.width / scalar);
+                tex.width = (int)(tex.width / scalar);
 
                 // A zero or negative price shows the localized "Free" text instead of a number.
                 item.priceText.text = character.price > 0 ? "" + character.price : Language.get("Shop.Free", true);
@@ -197,7 +197,7 @@ namespace JalreTo
             foreach (Transform t in charGrid.transform) {
                 // The trailing dot keeps id 100 ("100.") from matching id 1000 ("1000."). Returns
                 // null when no item matches.
-                if (t.name.StartsWith("" + string.Format("{0:D3}", c.id) + ".")) return t.GetComponent<ShopItem_Custom>();
+                if (t.name.StartsWith(string.Format("{0:D3}", c.id) + ".")) return t.GetComponent<ShopItem_Custom>();
             }
             return null;
         }
