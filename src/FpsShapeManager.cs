@@ -72,8 +72,8 @@ public class FpsShapeManager : MonoBehaviour {
         Transform s = ball.transform;
         // One index picks both material and mesh, so fichas needs at least as many entries as
         // colors.
-        int colori = ColorToSpawn();
-        Material mat = colors[colori];
+        int colorIndex = ColorToSpawn();
+        Material mat = colors[colorIndex];
 
         FpsActiveColor sh = new FpsActiveColor();
         sh.color = mat;
@@ -82,7 +82,7 @@ public class FpsShapeManager : MonoBehaviour {
         // activeColors[0] is always the oldest shape still in the list.
         activeColors.Add(sh);
 
-		s.GetComponent<FpsShape>().Init(mat, speed, fichas[colori]);
+		s.GetComponent<FpsShape>().Init(mat, speed, fichas[colorIndex]);
 		spawnedShapes.Add(s.gameObject);
 	}
 

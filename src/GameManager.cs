@@ -35,7 +35,7 @@ public class GameManager : VeltenixFlowImplementation {
         SoundManager.PlayByName("Tap to play");
         isPlaying = true;
         
-        Tutorial.instance.ShowTuto(Tutorial.instance.matchColor);
+        ShapeShooterTutorial.instance.ShowTuto(ShapeShooterTutorial.instance.matchColor);
 
 		consumables.SetActive(true);
 		RefreshPowerUps();
@@ -57,7 +57,7 @@ public class GameManager : VeltenixFlowImplementation {
 
 		}
         
-        Tutorial.instance.Reset();
+        ShapeShooterTutorial.instance.Reset();
 		RefreshPowerUps();
 
         eventResetReady();

@@ -11,7 +11,7 @@ public class InvadersShape : MonoBehaviour {
 
     private float speed;
 
-    private float deadPosY;
+    private float deadPosZ;
 
     private Vector3 pivot;
 
@@ -26,7 +26,7 @@ public class InvadersShape : MonoBehaviour {
 
         // Shapes end the run one unit before reaching the death line. Requires GameMode.instance
         // to already be an InvadersGameManager when this Awake runs.
-        deadPosY = ((InvadersGameManager)GameMode.instance).deathLine.position.z + 1;
+        deadPosZ = ((InvadersGameManager)GameMode.instance).deathLine.position.z + 1;
     }
 
     public void Init(Material color, float speed, Mesh mesh)
@@ -47,7 +47,7 @@ public class InvadersShape : MonoBehaviour {
         // lowers z toward the death line.
         t.position += t.forward * -speed * Time.deltaTime;
 
-        if(t.position.z < deadPosY)
+        if(t.position.z < deadPosZ)
         {          
             GameMode.instance.GameOver();
         }

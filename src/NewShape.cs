@@ -16,7 +16,7 @@ public class NewShape : MonoBehaviour {
     private float minSize;
     private float rotSpeed;
 
-    private float GOSize;
+    private float gameOverSize;
 
     private bool spawned;
 
@@ -34,7 +34,7 @@ public class NewShape : MonoBehaviour {
         sizeSpeed = shrinkSpeed;
         minSize = min;
         rotSpeed = rotationSpeed;
-        GOSize = gameOverSize;
+        this.gameOverSize = gameOverSize;
 
         pos = transform.position;
 
@@ -173,7 +173,7 @@ public class NewShape : MonoBehaviour {
 
         transform.localScale = size;
 
-        if(size.x <= GOSize)
+        if(size.x <= gameOverSize)
         {
             GameMode.instance.GameOver();
             SoundManager.PlayByName("GameOver");

@@ -46,13 +46,13 @@ public class TutorialSprite
 			SetWidgets();
 		}
 
-		foreach (TutorialSpriteState teste in tutorial_sprite_state)
+		foreach (TutorialSpriteState spriteState in tutorial_sprite_state)
 		{
-			if(teste.tutoState == newState)
+			if(spriteState.tutoState == newState)
 			{
 				for(int i = 0; i < widgetNormalDepths.Length; i ++)
 				{
-					widgets[i].depth = widgetNormalDepths[i] + teste.spriteDepth;
+					widgets[i].depth = widgetNormalDepths[i] + spriteState.spriteDepth;
 				}
 			}
 		}

@@ -175,8 +175,8 @@ namespace JalreTo
 
             // Row count, e.g. 9 items with 3 per line gives ceil(10/3) = 4 rows, which keeps
             // scrolling on. Fewer rows disable it.
-            var k = Mathf.CeilToInt((float)(charGrid.GetChildList().Count + 1) / charGrid.maxPerLine);
-            if (k < 4)
+            var rows = Mathf.CeilToInt((float)(charGrid.GetChildList().Count + 1) / charGrid.maxPerLine);
+            if (rows < 4)
             {
                 scrollView.enabled = false;
             }
