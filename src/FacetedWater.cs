@@ -16,10 +16,9 @@ public class FacetedWater : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		this.mesh = this.GetComponent<MeshFilter>().mesh;
-		int i = 0;
 		this.randomTimes = new float[this.mesh.vertices.Length];
 		
-		for (; i < this.mesh.vertices.Length; i++) {
+		for (int i = 0; i < this.mesh.vertices.Length; i++) {
 			this.randomTimes[i] = UnityEngine.Random.Range(range.x,range.y);
 		}
 	}
@@ -29,13 +28,12 @@ public class FacetedWater : MonoBehaviour {
 		
 		this.mesh = this.GetComponent<MeshFilter>().mesh;
 		Vector3[] vertices = this.mesh.vertices;
-		Vector3[] normals = this.mesh.normals;
 		int i = 0;
 		
 		while (i < vertices.Length) {
 			// All vertices share one clock. A vertex with a limit of 0.2 bounces five times as
 			// often as one with a limit of 1.
-			vertices[i].z = 1f * Mathf.PingPong(Time.time * speed, this.randomTimes[i]);
+			vertices[i].z = Mathf.PingPong(Time.time * speed, this.randomTimes[i]);
 			i++;
 		}
 		

@@ -37,7 +37,7 @@ public abstract class GameMode : TorroDorArcadeGame {
         isPlaying = false;
         Player.instance.Reset(true);
 
-        if(inMenu != true)
+        if(!inMenu)
         {
             inMenu = true;
             Camera.main.orthographic = true;
@@ -145,7 +145,7 @@ public abstract class GameMode : TorroDorArcadeGame {
             // Counts down in scaled time, so 2.5 at a scale of 0.3 lasts about 8.3 real seconds.
             slowmoTimer -= Time.deltaTime;
 
-            if (slowmoTimer <= 0 || isPlaying != true)
+            if (slowmoTimer <= 0 || !isPlaying)
             {
                 Time.timeScale = 1;
             }

@@ -100,7 +100,7 @@ public class InvadersShapeManager : MonoBehaviour {
         {
             if(spawnedRows >= thresholds[a].start && spawnedRows < thresholds[a].end)
             {
-                toRemove = 5 - (Random.Range(thresholds[a].minToSpawn, thresholds[a].maxToSpawn));
+                toRemove = slots.Length - Random.Range(thresholds[a].minToSpawn, thresholds[a].maxToSpawn);
                 break;
             }
         }

@@ -62,9 +62,9 @@ public class PlayerRing : Player {
         // C# % keeps the sign, so turning counterclockwise gives values from -3 to 3 and negative
         // angles. For example, 0 becomes -1, and -3 becomes 0.
         if (clockwise)
-            rotationCounter = (++rotationCounter) % 4;
+            rotationCounter = (rotationCounter + 1) % 4;
         else
-            rotationCounter = (--rotationCounter) % 4;
+            rotationCounter = (rotationCounter - 1) % 4;
 
         float toAngle = 90 * rotationCounter;
 

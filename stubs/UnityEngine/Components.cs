@@ -14,9 +14,8 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        Vector3[] verts = new Vector3[0], norms = new Vector3[0];
+        Vector3[] verts = new Vector3[0];
         public Vector3[] vertices { get => (Vector3[])verts.Clone(); set => verts = (Vector3[])value.Clone(); }
-        public Vector3[] normals { get => (Vector3[])norms.Clone(); set => norms = (Vector3[])value.Clone(); }
     }
 
     public class Camera : Behaviour
